@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Windows.Forms;
 using System.IO;
 
@@ -13,6 +14,59 @@ namespace MBOXConverterWizard
 {
     public partial class MainWindow : System.Windows.Forms.Form
     {        
+        #region Variable Declaration
+        private string strSourceDirectory = "";
+        private ArrayList srcMboxFiles = new ArrayList();
+        private bool c1edf737c7a440b329c93b1757ec2492b = false;
+        private string ca8b6aab99d411abe71c17f266720a392 = "";
+        private string c10144d5eb1eb562b4d3d46302256a06d = "MBOX Converter Wizard";
+        private bool c6fba28d9ec85dd6ddb45fceceaeb37a1 = true;
+        #endregion
+
+        public MainWindow()
+        {
+            InitializeComponent();
+        }
+
+        #region Button Events
+        private void btnSourceBrowse_Click(object sender, EventArgs e)
+        {
+            using (FolderBrowserDialog folderDialog = new FolderBrowserDialog())
+            {
+                if (folderDialog.ShowDialog(this) == DialogResult.OK)
+                    txtSourceDirectory.Text = folderDialog.SelectedPath;
+            }
+        }
+
+        private void btnDestinationBrowse_Click(object sender, EventArgs e)
+        {
+            using (FolderBrowserDialog folderDialog = new FolderBrowserDialog())
+            {
+                if (folderDialog.ShowDialog(this) == DialogResult.OK)
+                    c15fbd85572bbce2ee238aea058038f3d.Text = folderDialog.SelectedPath;
+            }
+        }
+
+        private void btnConvert_Click(object sender, EventArgs e)
+        {
+            if (txtSourceDirectory.Text.Trim() == "" || c15fbd85572bbce2ee238aea058038f3d.Text.Trim() == "")
+            {
+                MainWindow.TopMostMessageBox.Show("  Please choose the MBOX folder and the destination folder !! ", c10144d5eb1eb562b4d3d46302256a06d);
+                return;
+            }
+            strSourceDirectory = txtSourceDirectory.Text;
+            srcMboxFiles = new ArrayList(Directory.GetFiles(strSourceDirectory, "*.mbox", SearchOption.AllDirectories));
+            c1edf737c7a440b329c93b1757ec2492b = false;
+            btnSourceBrowse.Enabled = btnDestinationBrowse.Enabled = c15fbd85572bbce2ee238aea058038f3d.Enabled = c69292313277da2a0837283bbf64bb4f5.Enabled = btnConvert.Enabled = false;
+            ConvertMailFiles();
+        }
+
+        private void btnStop_Click(object sender, EventArgs e)
+        {
+            c1edf737c7a440b329c93b1757ec2492b = true;
+        }
+        #endregion
+
         //----------------------------------------------
         //----------------------------------------------        
         private void ConvertMailFiles()
@@ -30,7 +84,7 @@ namespace MBOXConverterWizard
                             break;
 
                         #region Storing Root Foldername
-                        lastIndex = srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        lastIndex = srcMboxFiles[i].ToString().LastIndexOf(Path.DirectorySeparatorChar);
                         if (lastIndex != -1)
                         {
                             strRootFoldername = srcMboxFiles[i].ToString().Substring(lastIndex+1);
@@ -46,14 +100,14 @@ namespace MBOXConverterWizard
                         string folderPath = "";
                         string destFolderName = "";
                         //Get the parent folder
-                        lastIndex = strSourceDirectory.ToString().LastIndexOf('\\');
+                        lastIndex = strSourceDirectory.ToString().LastIndexOf(Path.DirectorySeparatorChar);
                         if(lastIndex != -1)
                         {
                             destFolderName = strSourceDirectory.ToString().Substring(lastIndex + 1);
                             folderPath = destFolderName; //MBOX File Folder path_                                                        
                             try
                             {
-                                folderPath = c15fbd85572bbce2ee238aea058038f3d.Text + @"\" + @"MBOXtoOutlookConverted\" + folderPath;
+                                folderPath = c15fbd85572bbce2ee238aea058038f3d.Text + Path.DirectorySeparatorChar + "MBOXtoOutlookConverted" + Path.DirectorySeparatorChar + folderPath;
                                 if (!Directory.Exists(folderPath))
                                 {
                                     DirectoryInfo newPath = Directory.CreateDirectory(folderPath);
@@ -68,32 +122,32 @@ namespace MBOXConverterWizard
                         }
                         //MBOX File Folder path:: source_path_
                         string folderSrcPath = srcMboxFiles[i].ToString().Substring((iLength+1));
-                        lastIndex = strSourceDirectory.ToString().LastIndexOf('\\');
+                        lastIndex = strSourceDirectory.ToString().LastIndexOf(Path.DirectorySeparatorChar);
                         if(lastIndex == -1)
-                            lastIndex = srcMboxFiles[i].ToString().LastIndexOf('\\');
+                            lastIndex = srcMboxFiles[i].ToString().LastIndexOf(Path.DirectorySeparatorChar);
                         if (lastIndex != -1)
                         {
                             while (true)
                             {
-                                lastIndex = folderSrcPath.IndexOf('\\');
+                                lastIndex = folderSrcPath.IndexOf(Path.DirectorySeparatorChar);
                                 if (lastIndex != -1)
                                 {
                                     string subFolder = folderSrcPath.Substring(0, lastIndex);
-                                    if (!Directory.Exists(folderPath + @"\"+ subFolder))
+                                    if (!Directory.Exists(folderPath + Path.DirectorySeparatorChar+ subFolder))
                                     {
-                                        folderPath = folderPath +@"\"+ subFolder;
+                                        folderPath = folderPath +Path.DirectorySeparatorChar+ subFolder;
                                         DirectoryInfo newPath = Directory.CreateDirectory(folderPath);
                                     }
                                     else
-                                        folderPath = folderPath + @"\" + subFolder;
+                                        folderPath = folderPath + Path.DirectorySeparatorChar + subFolder;
                                     folderSrcPath = folderSrcPath.Remove(0,lastIndex+1);
                                 }
                                 else
                                 {
                                     string subFolder = folderSrcPath;
-                                    if (!Directory.Exists(folderPath + @"\" + subFolder))
+                                    if (!Directory.Exists(folderPath + Path.DirectorySeparatorChar + subFolder))
                                     {
-                                        folderPath = folderPath + @"\" + subFolder;
+                                        folderPath = folderPath + Path.DirectorySeparatorChar + subFolder;
                                         DirectoryInfo newPath = Directory.CreateDirectory(folderPath);
                                     }
                                     break;
@@ -123,9 +177,9 @@ namespace MBOXConverterWizard
                             }
                             DateTime dt = DateTime.Now;
                             string time = dt.ToString("hhmmss");
-                            string rootpstFolderName = "\\" + strRootFoldername + "_" + time + ".pst";
-                            string pstFilename = c15fbd85572bbce2ee238aea058038f3d.Text.ToString() + @"\" + rootpstFolderName;
-                            string rootFolderPath = c15fbd85572bbce2ee238aea058038f3d.Text.ToString() + @"\" + @"MBOXtoOutlookConverted";
+                            string rootpstFolderName = Path.DirectorySeparatorChar + strRootFoldername + "_" + time + ".pst";
+                            string pstFilename = c15fbd85572bbce2ee238aea058038f3d.Text.ToString() + Path.DirectorySeparatorChar + rootpstFolderName;
+                            string rootFolderPath = c15fbd85572bbce2ee238aea058038f3d.Text.ToString() + Path.DirectorySeparatorChar + @"MBOXtoOutlookConverted";
 
                             CreatePSTFilesNotExists(rootFolderPath, pstFilename);
                         }
@@ -134,7 +188,7 @@ namespace MBOXConverterWizard
 
                         try
                         {
-                            string deleteFolder = c15fbd85572bbce2ee238aea058038f3d.Text.ToString() + @"\" + @"MBOXtoOutlookConverted";
+                            string deleteFolder = c15fbd85572bbce2ee238aea058038f3d.Text.ToString() + Path.DirectorySeparatorChar + @"MBOXtoOutlookConverted";
                             genTimes(-2);
                             Directory.Delete(deleteFolder,true);
                         }
@@ -155,9 +209,9 @@ namespace MBOXConverterWizard
                                 }
                                 DateTime dt = DateTime.Now;
                                 string time = dt.ToString("hhmmss");
-                                string rootpstFolderName = "\\" + time;
+                                string rootpstFolderName = Path.DirectorySeparatorChar + time;
                                 rootpstFolderName = rootpstFolderName + ".pst";
-                                string pstFilename = c15fbd85572bbce2ee238aea058038f3d.Text.ToString() + @"\" + rootpstFolderName;
+                                string pstFilename = c15fbd85572bbce2ee238aea058038f3d.Text.ToString() + Path.DirectorySeparatorChar + rootpstFolderName;
                                 string rootFolderPath = c15fbd85572bbce2ee238aea058038f3d.Text.ToString();
                                 CreatePSTFilesNotExists(rootFolderPath, pstFilename);
 
@@ -167,7 +221,7 @@ namespace MBOXConverterWizard
 
                             try
                             {
-                                string deleteFolder = c15fbd85572bbce2ee238aea058038f3d.Text.ToString() + @"\" + @"MBOXtoOutlookConverted";
+                                string deleteFolder = c15fbd85572bbce2ee238aea058038f3d.Text.ToString() + Path.DirectorySeparatorChar + @"MBOXtoOutlookConverted";
                                 genTimes(-2);
                                 Directory.Delete(deleteFolder, true);
                             }
@@ -178,7 +232,7 @@ namespace MBOXConverterWizard
                 }
 
                 string strMessageHead;
-                if (c1edf737c7a440b329c93b1757ec2492b)
+                if (!c1edf737c7a440b329c93b1757ec2492b)
                     strMessageHead = "  Conversion was completed !! ";
                 else
                     strMessageHead = "  Selected mail files does not contains mails !! ";
@@ -208,7 +262,7 @@ namespace MBOXConverterWizard
         {
             try
             {
-                int lastIndex = strTreePath.LastIndexOf('\\');
+                int lastIndex = strTreePath.LastIndexOf(Path.DirectorySeparatorChar);
                 
                 if(lastIndex != -1)
                 {                    
@@ -241,7 +295,7 @@ namespace MBOXConverterWizard
                         if (iSavingType == 1)
                         {
                             #region Write data to folder
-                            string strMailFileName = folderPath + @"\" + msgCount + @".eml";
+                            string strMailFileName = folderPath + Path.DirectorySeparatorChar + msgCount + @".eml";
                             SaveMessageToFile(mailMessage, mMapiMsg, strMailFileName, folderPath);
                             #endregion
                         }                                
@@ -264,5 +318,64 @@ namespace MBOXConverterWizard
             {
             }
         }        
+
+        private void genProgress(int msgCount)
+        {
+            lblStatus.Text = "Reading " + ca8b6aab99d411abe71c17f266720a392 + " : " + msgCount + " messages";
+            Application.DoEvents();
+        }
+
+        //iState -2: the PST file is written, its temporary folder is deleted next
+        private void genTimes(int iState)
+        {
+            lblStatus.Text = "PST file written at " + DateTime.Now.ToString("HH:mm:ss");
+        }
+
+        private void EnableControls()
+        {
+            btnSourceBrowse.Enabled = btnDestinationBrowse.Enabled = c15fbd85572bbce2ee238aea058038f3d.Enabled = c69292313277da2a0837283bbf64bb4f5.Enabled = btnConvert.Enabled = true;
+        }
+
+        private void SaveMessageToFile(MailMessage mailMessage, MapiMessage mMapiMsg, string strFileName, string strFolderPath)
+        {
+            mailMessage.Save(strFileName);
+        }
+
+        #region Creating PST file
+        private void CreatePSTFilesNotExists(string strRootFolderPath, string strPSTFileName)
+        {
+            if (File.Exists(strPSTFileName))
+                return;
+            using (PersonalStorage pst = PersonalStorage.Create(strPSTFileName, FileFormatVersion.Unicode))
+            {
+                AddFolderToPST(pst.RootFolder, strRootFolderPath);
+            }
+        }
+
+        private void AddFolderToPST(FolderInfo folderInfo, string strFolderPath)
+        {
+            foreach (string strMailFile in Directory.GetFiles(strFolderPath, "*.eml"))
+                folderInfo.AddMessage(MapiMessage.FromMailMessage(MailMessage.Load(strMailFile)));
+            foreach (string strSubFolder in Directory.GetDirectories(strFolderPath))
+                AddFolderToPST(folderInfo.AddSubFolder(Path.GetFileName(strSubFolder)), strSubFolder);
+        }
+        #endregion
+
+        static public class TopMostMessageBox
+        {
+            static public DialogResult Show(string text, string caption)
+            {
+                using (Form topmostForm = new Form())
+                {
+                    topmostForm.Size = new System.Drawing.Size(1, 1);
+                    topmostForm.StartPosition = FormStartPosition.Manual;
+                    topmostForm.Location = new System.Drawing.Point(-2000, -2000);
+                    topmostForm.ShowInTaskbar = false;
+                    topmostForm.TopMost = true;
+                    topmostForm.Show();
+                    return MessageBox.Show(topmostForm, text, caption);
+                }
+            }
+        }
     }
 }
