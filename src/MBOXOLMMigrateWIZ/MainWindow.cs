@@ -57,7 +57,7 @@ namespace MBOXConverterWizard
             strSourceDirectory = txtSourceDirectory.Text;
             srcMboxFiles = new ArrayList(Directory.GetFiles(strSourceDirectory, "*.mbox", SearchOption.AllDirectories));
             c1edf737c7a440b329c93b1757ec2492b = false;
-            btnSourceBrowse.Enabled = btnDestinationBrowse.Enabled = c15fbd85572bbce2ee238aea058038f3d.Enabled = c69292313277da2a0837283bbf64bb4f5.Enabled = btnConvert.Enabled = false;
+            EnableControls(false);
             ConvertMailFiles();
         }
 
@@ -331,9 +331,9 @@ namespace MBOXConverterWizard
             lblStatus.Text = "PST file written at " + DateTime.Now.ToString("HH:mm:ss");
         }
 
-        private void EnableControls()
+        private void EnableControls(bool bEnable = true)
         {
-            btnSourceBrowse.Enabled = btnDestinationBrowse.Enabled = c15fbd85572bbce2ee238aea058038f3d.Enabled = c69292313277da2a0837283bbf64bb4f5.Enabled = btnConvert.Enabled = true;
+            btnSourceBrowse.Enabled = btnDestinationBrowse.Enabled = c15fbd85572bbce2ee238aea058038f3d.Enabled = c69292313277da2a0837283bbf64bb4f5.Enabled = btnConvert.Enabled = bEnable;
         }
 
         private void SaveMessageToFile(MailMessage mailMessage, MapiMessage mMapiMsg, string strFileName, string strFolderPath)
