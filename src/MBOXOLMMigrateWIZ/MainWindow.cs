@@ -74,6 +74,7 @@ namespace MBOXConverterWizard
             try
             {
                 int iLength = strSourceDirectory.Length;
+                string strErrorMessage = "";
                 for (int i = 0; i < srcMboxFiles.Count; i++)
                 {
                     string strRootFoldername = "";
@@ -150,6 +151,8 @@ namespace MBOXConverterWizard
                                         folderPath = folderPath + Path.DirectorySeparatorChar + subFolder;
                                         DirectoryInfo newPath = Directory.CreateDirectory(folderPath);
                                     }
+                                    else
+                                        folderPath = folderPath + Path.DirectorySeparatorChar + subFolder;
                                     break;
                                 } 
                             }
@@ -162,8 +165,10 @@ namespace MBOXConverterWizard
                         ReadFolderStructure(1, mReader, null, folderPath, srcMboxFiles[i].ToString(), "");
                         mReader.Dispose();
                     }
-                    catch
-                    { }  
+                    catch (Exception err)
+                    {
+                        strErrorMessage += "\n  " + err.Message;
+                    }  
 
                     if (!c69292313277da2a0837283bbf64bb4f5.Checked)
                     {
@@ -183,8 +188,11 @@ namespace MBOXConverterWizard
 
                             CreatePSTFilesNotExists(rootFolderPath, pstFilename);
                         }
-                        catch
-                        { }
+                        catch (Exception err)
+                        {
+                            strErrorMessage += "\n  " + err.Message;
+                            break;
+                        }
 
                         try
                         {
@@ -212,12 +220,15 @@ namespace MBOXConverterWizard
                                 string rootpstFolderName = Path.DirectorySeparatorChar + time;
                                 rootpstFolderName = rootpstFolderName + ".pst";
                                 string pstFilename = c15fbd85572bbce2ee238aea058038f3d.Text.ToString() + Path.DirectorySeparatorChar + rootpstFolderName;
-                                string rootFolderPath = c15fbd85572bbce2ee238aea058038f3d.Text.ToString();
-                                CreatePSTFilesNotExists(rootFolderPath, pstFilename);
+                                string rootFolderPath = c15fbd85572bbce2ee238aea058038f3d.Text.ToString() + Path.DirectorySeparatorChar + @"MBOXtoOutlookConverted";
+                                CreatePSTFilesNotExists(rootFolderPath, pstFilename, @"MBOXtoOutlookConverted");
 
                             }
-                            catch
-                            { }
+                            catch (Exception err)
+                            {
+                                strErrorMessage += "\n  " + err.Message;
+                                break;
+                            }
 
                             try
                             {
@@ -236,6 +247,8 @@ namespace MBOXConverterWizard
                     strMessageHead = "  Conversion was completed !! ";
                 else
                     strMessageHead = "  Selected mail files does not contains mails !! ";
+                if (strErrorMessage != "")
+                    strMessageHead = "  Conversion was not completed !! " + strErrorMessage;
                 strMessageHead += "\n\n  Do you want to see converted data ? " + c15fbd85572bbce2ee238aea058038f3d.Text.Trim();
                 string strDestinationPath = c15fbd85572bbce2ee238aea058038f3d.Text;
 
@@ -342,13 +355,14 @@ namespace MBOXConverterWizard
         }
 
         #region Creating PST file
-        private void CreatePSTFilesNotExists(string strRootFolderPath, string strPSTFileName)
+        //strPSTFolderName: the PST folder that holds the contents of strRootFolderPath, or null for the PST's root folder
+        private void CreatePSTFilesNotExists(string strRootFolderPath, string strPSTFileName, string strPSTFolderName = null)
         {
             if (File.Exists(strPSTFileName))
                 return;
             using (PersonalStorage pst = PersonalStorage.Create(strPSTFileName, FileFormatVersion.Unicode))
             {
-                AddFolderToPST(pst.RootFolder, strRootFolderPath);
+                AddFolderToPST(strPSTFolderName == null ? pst.RootFolder : pst.RootFolder.AddSubFolder(strPSTFolderName), strRootFolderPath);
             }
         }
 

@@ -93,6 +93,8 @@ namespace MBOXConverterWizard.Tests
         {
             WriteMbox("in/a.mbox", 2);
             WriteMbox("in/sub/b.mbox", 3);
+            // a.mbox's folder left behind by an earlier stopped run
+            Directory.CreateDirectory(Path.Combine(strTestDirectory, "out/MBOXtoOutlookConverted/in/a.mbox"));
             string strDestination = Convert(false, Path.Combine(strTestDirectory, "out"));
 
             string[] pstFiles = Directory.GetFiles(strDestination).OrderBy(f => f).ToArray();
@@ -110,17 +112,36 @@ namespace MBOXConverterWizard.Tests
         }
 
         [Fact]
-        public void ConvertWritesOnePstForAllMboxFilesAndSkipsAnUnreadableOne()
+        public void ConvertWritesOnePstForAllMboxFilesAndReportsALockedOne()
         {
             WriteMbox("in/a.mbox", 2);
             WriteMbox("in/sub/b.mbox", 3);
-            File.WriteAllText(Path.Combine(strTestDirectory, "in/bad.mbox"), "not a mail\n");
-            string strDestination = Convert(true, Path.Combine(strTestDirectory, "out"));
+            WriteMbox("in/locked.mbox", 1);
+            // a message of the user's own in the destination, which is no part of the conversion
+            WriteMbox("out/old/note.eml", 1);
+            string strDestination;
+            using (new FileStream(Path.Combine(strTestDirectory, "in/locked.mbox"), FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+                strDestination = Convert(true, Path.Combine(strTestDirectory, "out"));
 
-            string[] pstFiles = Directory.GetFileSystemEntries(strDestination);
+            string[] pstFiles = Directory.GetFiles(strDestination, "*.pst");
             Assert.Single(pstFiles);
             Assert.Matches(@"/\d{6}\.pst$", pstFiles[0]);
             Assert.Equal(Sorted(Messages("MBOXtoOutlookConverted/in/a.mbox/", 2).Concat(Messages("MBOXtoOutlookConverted/in/sub/b.mbox/", 3))), ReadPst(pstFiles[0]));
+            Assert.StartsWith("  Conversion was not completed !! ", shownBoxes[0]);
+            Assert.Contains("locked.mbox", shownBoxes[0]);
+        }
+
+        [Fact]
+        public void ConvertKeepsTheMessagesAndReportsAPstThatCannotBeWritten()
+        {
+            WriteMbox("in/a.mbox", 2);
+            // a message file left behind by an earlier stopped run, held open by another program
+            WriteMbox("out/MBOXtoOutlookConverted/in/old.mbox/1.eml", 1);
+            using (new FileStream(Path.Combine(strTestDirectory, "out/MBOXtoOutlookConverted/in/old.mbox/1.eml"), FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+                Convert(false, Path.Combine(strTestDirectory, "out"));
+
+            Assert.StartsWith("  Conversion was not completed !! ", shownBoxes[0]);
+            Assert.True(File.Exists(Path.Combine(strTestDirectory, "out/MBOXtoOutlookConverted/in/a.mbox/2.eml")));
         }
 
         [Fact]
