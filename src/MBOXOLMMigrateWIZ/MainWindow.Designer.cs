@@ -7,9 +7,9 @@ namespace MBOXConverterWizard
     {
         private TextBox txtSourceDirectory;
         private Button btnSourceBrowse;
-        private TextBox c15fbd85572bbce2ee238aea058038f3d;
+        private TextBox txtDestinationDirectory;
         private Button btnDestinationBrowse;
-        private CheckBox c69292313277da2a0837283bbf64bb4f5;
+        private CheckBox chkOnePSTForAll;
         private Button btnConvert;
         private Button btnStop;
         private Label lblStatus;
@@ -18,9 +18,9 @@ namespace MBOXConverterWizard
         {
             this.txtSourceDirectory = new TextBox { Location = new Point(12, 14), Size = new Size(380, 20), ReadOnly = true };
             this.btnSourceBrowse = new Button { Location = new Point(400, 12), Size = new Size(110, 24), Text = "MBOX folder..." };
-            this.c15fbd85572bbce2ee238aea058038f3d = new TextBox { Location = new Point(12, 46), Size = new Size(380, 20) };
+            this.txtDestinationDirectory = new TextBox { Location = new Point(12, 46), Size = new Size(380, 20) };
             this.btnDestinationBrowse = new Button { Location = new Point(400, 44), Size = new Size(110, 24), Text = "PST folder..." };
-            this.c69292313277da2a0837283bbf64bb4f5 = new CheckBox { Location = new Point(12, 76), Size = new Size(380, 24), Text = "Create one PST file for all MBOX files" };
+            this.chkOnePSTForAll = new CheckBox { Location = new Point(12, 76), Size = new Size(380, 24), Text = "Create one PST file for all MBOX files" };
             this.btnConvert = new Button { Location = new Point(282, 108), Size = new Size(110, 28), Text = "Convert" };
             this.btnStop = new Button { Location = new Point(400, 108), Size = new Size(110, 28), Text = "Stop" };
             this.lblStatus = new Label { Location = new Point(12, 146), Size = new Size(498, 20), Text = "Choose the MBOX folder and the PST folder, then Convert." };
@@ -30,10 +30,10 @@ namespace MBOXConverterWizard
             this.btnStop.Click += new System.EventHandler(this.btnStop_Click);
             this.SuspendLayout();
             this.ClientSize = new Size(522, 176);
-            this.Controls.AddRange(new Control[] { this.txtSourceDirectory, this.btnSourceBrowse, this.c15fbd85572bbce2ee238aea058038f3d, this.btnDestinationBrowse, this.c69292313277da2a0837283bbf64bb4f5, this.btnConvert, this.btnStop, this.lblStatus });
+            this.Controls.AddRange(new Control[] { this.txtSourceDirectory, this.btnSourceBrowse, this.txtDestinationDirectory, this.btnDestinationBrowse, this.chkOnePSTForAll, this.btnConvert, this.btnStop, this.lblStatus });
             this.FormBorderStyle = FormBorderStyle.FixedSingle;
             this.MaximizeBox = false;
-            this.Text = c10144d5eb1eb562b4d3d46302256a06d;
+            this.Text = strCaption;
             this.ResumeLayout(false);
         }
     }

@@ -17,9 +17,9 @@ namespace MBOXConverterWizard
         #region Variable Declaration
         private string strSourceDirectory = "";
         private ArrayList srcMboxFiles = new ArrayList();
-        private bool c1edf737c7a440b329c93b1757ec2492b = false;
-        private string ca8b6aab99d411abe71c17f266720a392 = "";
-        private string c10144d5eb1eb562b4d3d46302256a06d = "MBOX Converter Wizard";
+        private bool bStopConversion = false;
+        private string strCurrentFileName = "";
+        private string strCaption = "MBOX Converter Wizard";
         private bool c6fba28d9ec85dd6ddb45fceceaeb37a1 = true;
         #endregion
 
@@ -43,27 +43,27 @@ namespace MBOXConverterWizard
             using (FolderBrowserDialog folderDialog = new FolderBrowserDialog())
             {
                 if (folderDialog.ShowDialog(this) == DialogResult.OK)
-                    c15fbd85572bbce2ee238aea058038f3d.Text = folderDialog.SelectedPath;
+                    txtDestinationDirectory.Text = folderDialog.SelectedPath;
             }
         }
 
         private void btnConvert_Click(object sender, EventArgs e)
         {
-            if (txtSourceDirectory.Text.Trim() == "" || c15fbd85572bbce2ee238aea058038f3d.Text.Trim() == "")
+            if (txtSourceDirectory.Text.Trim() == "" || txtDestinationDirectory.Text.Trim() == "")
             {
-                MainWindow.TopMostMessageBox.Show("  Please choose the MBOX folder and the destination folder !! ", c10144d5eb1eb562b4d3d46302256a06d);
+                MainWindow.TopMostMessageBox.Show("  Please choose the MBOX folder and the destination folder !! ", strCaption);
                 return;
             }
             strSourceDirectory = txtSourceDirectory.Text;
             srcMboxFiles = new ArrayList(Directory.GetFiles(strSourceDirectory, "*.mbox", SearchOption.AllDirectories));
-            c1edf737c7a440b329c93b1757ec2492b = false;
+            bStopConversion = false;
             EnableControls(false);
             ConvertMailFiles();
         }
 
         private void btnStop_Click(object sender, EventArgs e)
         {
-            c1edf737c7a440b329c93b1757ec2492b = true;
+            bStopConversion = true;
         }
         #endregion
 
@@ -81,7 +81,7 @@ namespace MBOXConverterWizard
                     int lastIndex;
                     try
                     {
-                        if (c1edf737c7a440b329c93b1757ec2492b)
+                        if (bStopConversion)
                             break;
 
                         #region Storing Root Foldername
@@ -89,7 +89,7 @@ namespace MBOXConverterWizard
                         if (lastIndex != -1)
                         {
                             strRootFoldername = srcMboxFiles[i].ToString().Substring(lastIndex+1);
-                            ca8b6aab99d411abe71c17f266720a392 = strRootFoldername;
+                            strCurrentFileName = strRootFoldername;
                             
                             //getting rid of mbox extension
                             lastIndex = strRootFoldername.ToString().LastIndexOf('.');
@@ -108,7 +108,7 @@ namespace MBOXConverterWizard
                             folderPath = destFolderName; //MBOX File Folder path_                                                        
                             try
                             {
-                                folderPath = c15fbd85572bbce2ee238aea058038f3d.Text + Path.DirectorySeparatorChar + "MBOXtoOutlookConverted" + Path.DirectorySeparatorChar + folderPath;
+                                folderPath = txtDestinationDirectory.Text + Path.DirectorySeparatorChar + "MBOXtoOutlookConverted" + Path.DirectorySeparatorChar + folderPath;
                                 if (!Directory.Exists(folderPath))
                                 {
                                     DirectoryInfo newPath = Directory.CreateDirectory(folderPath);
@@ -119,7 +119,7 @@ namespace MBOXConverterWizard
                         }
                         else
                         {
-                            folderPath = c15fbd85572bbce2ee238aea058038f3d.Text;
+                            folderPath = txtDestinationDirectory.Text;
                         }
                         //MBOX File Folder path:: source_path_
                         string folderSrcPath = srcMboxFiles[i].ToString().Substring((iLength+1));
@@ -170,11 +170,11 @@ namespace MBOXConverterWizard
                         strErrorMessage += "\n  " + err.Message;
                     }  
 
-                    if (!c69292313277da2a0837283bbf64bb4f5.Checked)
+                    if (!chkOnePSTForAll.Checked)
                     {
                         try
                         {
-                            strRootFoldername = ca8b6aab99d411abe71c17f266720a392;
+                            strRootFoldername = strCurrentFileName;
                             lastIndex = strRootFoldername.LastIndexOf(".");
                             if (lastIndex != -1)
                             {
@@ -183,8 +183,8 @@ namespace MBOXConverterWizard
                             DateTime dt = DateTime.Now;
                             string time = dt.ToString("hhmmss");
                             string rootpstFolderName = Path.DirectorySeparatorChar + strRootFoldername + "_" + time + ".pst";
-                            string pstFilename = c15fbd85572bbce2ee238aea058038f3d.Text.ToString() + Path.DirectorySeparatorChar + rootpstFolderName;
-                            string rootFolderPath = c15fbd85572bbce2ee238aea058038f3d.Text.ToString() + Path.DirectorySeparatorChar + @"MBOXtoOutlookConverted";
+                            string pstFilename = txtDestinationDirectory.Text.ToString() + Path.DirectorySeparatorChar + rootpstFolderName;
+                            string rootFolderPath = txtDestinationDirectory.Text.ToString() + Path.DirectorySeparatorChar + @"MBOXtoOutlookConverted";
 
                             CreatePSTFilesNotExists(rootFolderPath, pstFilename);
                         }
@@ -196,7 +196,7 @@ namespace MBOXConverterWizard
 
                         try
                         {
-                            string deleteFolder = c15fbd85572bbce2ee238aea058038f3d.Text.ToString() + Path.DirectorySeparatorChar + @"MBOXtoOutlookConverted";
+                            string deleteFolder = txtDestinationDirectory.Text.ToString() + Path.DirectorySeparatorChar + @"MBOXtoOutlookConverted";
                             genTimes(-2);
                             Directory.Delete(deleteFolder,true);
                         }
@@ -209,7 +209,7 @@ namespace MBOXConverterWizard
                         {
                             try
                             {
-                                strRootFoldername = ca8b6aab99d411abe71c17f266720a392;
+                                strRootFoldername = strCurrentFileName;
                                 lastIndex = strRootFoldername.LastIndexOf(".");
                                 if (lastIndex != -1)
                                 {
@@ -219,8 +219,8 @@ namespace MBOXConverterWizard
                                 string time = dt.ToString("hhmmss");
                                 string rootpstFolderName = Path.DirectorySeparatorChar + time;
                                 rootpstFolderName = rootpstFolderName + ".pst";
-                                string pstFilename = c15fbd85572bbce2ee238aea058038f3d.Text.ToString() + Path.DirectorySeparatorChar + rootpstFolderName;
-                                string rootFolderPath = c15fbd85572bbce2ee238aea058038f3d.Text.ToString() + Path.DirectorySeparatorChar + @"MBOXtoOutlookConverted";
+                                string pstFilename = txtDestinationDirectory.Text.ToString() + Path.DirectorySeparatorChar + rootpstFolderName;
+                                string rootFolderPath = txtDestinationDirectory.Text.ToString() + Path.DirectorySeparatorChar + @"MBOXtoOutlookConverted";
                                 CreatePSTFilesNotExists(rootFolderPath, pstFilename, @"MBOXtoOutlookConverted");
 
                             }
@@ -232,7 +232,7 @@ namespace MBOXConverterWizard
 
                             try
                             {
-                                string deleteFolder = c15fbd85572bbce2ee238aea058038f3d.Text.ToString() + Path.DirectorySeparatorChar + @"MBOXtoOutlookConverted";
+                                string deleteFolder = txtDestinationDirectory.Text.ToString() + Path.DirectorySeparatorChar + @"MBOXtoOutlookConverted";
                                 genTimes(-2);
                                 Directory.Delete(deleteFolder, true);
                             }
@@ -243,22 +243,22 @@ namespace MBOXConverterWizard
                 }
 
                 string strMessageHead;
-                if (!c1edf737c7a440b329c93b1757ec2492b)
+                if (!bStopConversion)
                     strMessageHead = "  Conversion was completed !! ";
                 else
                     strMessageHead = "  Selected mail files does not contains mails !! ";
                 if (strErrorMessage != "")
                     strMessageHead = "  Conversion was not completed !! " + strErrorMessage;
-                strMessageHead += "\n\n  Do you want to see converted data ? " + c15fbd85572bbce2ee238aea058038f3d.Text.Trim();
-                string strDestinationPath = c15fbd85572bbce2ee238aea058038f3d.Text;
+                strMessageHead += "\n\n  Do you want to see converted data ? " + txtDestinationDirectory.Text.Trim();
+                string strDestinationPath = txtDestinationDirectory.Text;
 
                 EnableControls();
 
-                DialogResult result = MainWindow.TopMostMessageBox.Show(strMessageHead, c10144d5eb1eb562b4d3d46302256a06d);
+                DialogResult result = MainWindow.TopMostMessageBox.Show(strMessageHead, strCaption);
                 if (c6fba28d9ec85dd6ddb45fceceaeb37a1)
                 {
                     strMessageHead = "  INFO :: Converted data contains only first 25 messages of each folder, due to evaluation limits";
-                    DialogResult result1 = MainWindow.TopMostMessageBox.Show(strMessageHead, c10144d5eb1eb562b4d3d46302256a06d);
+                    DialogResult result1 = MainWindow.TopMostMessageBox.Show(strMessageHead, strCaption);
                 }
                 if (Directory.Exists(strDestinationPath))
                 {
@@ -286,7 +286,7 @@ namespace MBOXConverterWizard
                         strLocalFolderName = strLocalFolderName.Remove(0, strLocalFolderName.Length - 40);
                         strLocalFolderName = "..." + strLocalFolderName;                       
                     }
-                    ca8b6aab99d411abe71c17f266720a392 = strLocalFolderName;
+                    strCurrentFileName = strLocalFolderName;
                 }
 
                 MailMessage msg = objMStorageReader.ReadNextMessage();
@@ -295,7 +295,7 @@ namespace MBOXConverterWizard
                 {
                     try
                     {
-                        if (c1edf737c7a440b329c93b1757ec2492b)
+                        if (bStopConversion)
                             break;
                         if (c6fba28d9ec85dd6ddb45fceceaeb37a1 && msgCount >= 25)
                             break;
@@ -334,7 +334,7 @@ namespace MBOXConverterWizard
 
         private void genProgress(int msgCount)
         {
-            lblStatus.Text = "Reading " + ca8b6aab99d411abe71c17f266720a392 + " : " + msgCount + " messages";
+            lblStatus.Text = "Reading " + strCurrentFileName + " : " + msgCount + " messages";
             Application.DoEvents();
         }
 
@@ -346,7 +346,7 @@ namespace MBOXConverterWizard
 
         private void EnableControls(bool bEnable = true)
         {
-            btnSourceBrowse.Enabled = btnDestinationBrowse.Enabled = c15fbd85572bbce2ee238aea058038f3d.Enabled = c69292313277da2a0837283bbf64bb4f5.Enabled = btnConvert.Enabled = bEnable;
+            btnSourceBrowse.Enabled = btnDestinationBrowse.Enabled = txtDestinationDirectory.Enabled = chkOnePSTForAll.Enabled = btnConvert.Enabled = bEnable;
         }
 
         private void SaveMessageToFile(MailMessage mailMessage, MapiMessage mMapiMsg, string strFileName, string strFolderPath)

@@ -62,8 +62,8 @@ namespace MBOXConverterWizard.Tests
         private string Convert(bool bOnePST, string strDestination)
         {
             Field<TextBox>("txtSourceDirectory").Text = Path.Combine(strTestDirectory, "in");
-            Field<TextBox>("c15fbd85572bbce2ee238aea058038f3d").Text = strDestination;
-            Field<CheckBox>("c69292313277da2a0837283bbf64bb4f5").Checked = bOnePST;
+            Field<TextBox>("txtDestinationDirectory").Text = strDestination;
+            Field<CheckBox>("chkOnePSTForAll").Checked = bOnePST;
             Field<Button>("btnConvert").PerformClick();
             return strDestination;
         }
@@ -158,7 +158,7 @@ namespace MBOXConverterWizard.Tests
         {
             WriteMbox("in/a.mbox", 2);
             string strDestination = Path.Combine(strTestDirectory, "out");
-            Field<TextBox>("c15fbd85572bbce2ee238aea058038f3d").Text = strDestination;
+            Field<TextBox>("txtDestinationDirectory").Text = strDestination;
             typeof(MainWindow).GetField("strSourceDirectory", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(window, Path.Combine(strTestDirectory, "in"));
             Field<ArrayList>("srcMboxFiles").Add(Path.Combine(strTestDirectory, "in/a.mbox"));
             Field<Button>("btnStop").PerformClick();
