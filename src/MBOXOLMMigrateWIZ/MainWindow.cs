@@ -92,19 +92,19 @@ namespace MBOXConverterWizard
                             strCurrentFileName = strRootFoldername;
                             
                             //getting rid of mbox extension
-                            lastIndex = strRootFoldername.ToString().LastIndexOf('.');
+                            lastIndex = strRootFoldername.LastIndexOf('.');
                             if (lastIndex != -1)
-                                strRootFoldername = strRootFoldername.ToString().Substring(0,lastIndex);
+                                strRootFoldername = strRootFoldername.Substring(0,lastIndex);
                         }
                         #endregion
                         #region Adding fullpath folder
                         string folderPath = "";
                         string destFolderName = "";
                         //Get the parent folder
-                        lastIndex = strSourceDirectory.ToString().LastIndexOf(Path.DirectorySeparatorChar);
+                        lastIndex = strSourceDirectory.LastIndexOf(Path.DirectorySeparatorChar);
                         if(lastIndex != -1)
                         {
-                            destFolderName = strSourceDirectory.ToString().Substring(lastIndex + 1);
+                            destFolderName = strSourceDirectory.Substring(lastIndex + 1);
                             folderPath = destFolderName; //MBOX File Folder path_                                                        
                             try
                             {
@@ -122,8 +122,8 @@ namespace MBOXConverterWizard
                             folderPath = txtDestinationDirectory.Text;
                         }
                         //MBOX File Folder path:: source_path_
-                        string folderSrcPath = srcMboxFiles[i].ToString().Substring((iLength+1));
-                        lastIndex = strSourceDirectory.ToString().LastIndexOf(Path.DirectorySeparatorChar);
+                        string folderSrcPath = srcMboxFiles[i].ToString().Substring(iLength+1);
+                        lastIndex = strSourceDirectory.LastIndexOf(Path.DirectorySeparatorChar);
                         if(lastIndex == -1)
                             lastIndex = srcMboxFiles[i].ToString().LastIndexOf(Path.DirectorySeparatorChar);
                         if (lastIndex != -1)
@@ -183,8 +183,8 @@ namespace MBOXConverterWizard
                             DateTime dt = DateTime.Now;
                             string time = dt.ToString("hhmmss");
                             string rootpstFolderName = Path.DirectorySeparatorChar + strRootFoldername + "_" + time + ".pst";
-                            string pstFilename = txtDestinationDirectory.Text.ToString() + Path.DirectorySeparatorChar + rootpstFolderName;
-                            string rootFolderPath = txtDestinationDirectory.Text.ToString() + Path.DirectorySeparatorChar + @"MBOXtoOutlookConverted";
+                            string pstFilename = txtDestinationDirectory.Text + Path.DirectorySeparatorChar + rootpstFolderName;
+                            string rootFolderPath = txtDestinationDirectory.Text + Path.DirectorySeparatorChar + @"MBOXtoOutlookConverted";
 
                             CreatePSTFilesNotExists(rootFolderPath, pstFilename);
                         }
@@ -196,7 +196,7 @@ namespace MBOXConverterWizard
 
                         try
                         {
-                            string deleteFolder = txtDestinationDirectory.Text.ToString() + Path.DirectorySeparatorChar + @"MBOXtoOutlookConverted";
+                            string deleteFolder = txtDestinationDirectory.Text + Path.DirectorySeparatorChar + @"MBOXtoOutlookConverted";
                             genTimes(-2);
                             Directory.Delete(deleteFolder,true);
                         }
@@ -219,8 +219,8 @@ namespace MBOXConverterWizard
                                 string time = dt.ToString("hhmmss");
                                 string rootpstFolderName = Path.DirectorySeparatorChar + time;
                                 rootpstFolderName = rootpstFolderName + ".pst";
-                                string pstFilename = txtDestinationDirectory.Text.ToString() + Path.DirectorySeparatorChar + rootpstFolderName;
-                                string rootFolderPath = txtDestinationDirectory.Text.ToString() + Path.DirectorySeparatorChar + @"MBOXtoOutlookConverted";
+                                string pstFilename = txtDestinationDirectory.Text + Path.DirectorySeparatorChar + rootpstFolderName;
+                                string rootFolderPath = txtDestinationDirectory.Text + Path.DirectorySeparatorChar + @"MBOXtoOutlookConverted";
                                 CreatePSTFilesNotExists(rootFolderPath, pstFilename, @"MBOXtoOutlookConverted");
 
                             }
@@ -232,7 +232,7 @@ namespace MBOXConverterWizard
 
                             try
                             {
-                                string deleteFolder = txtDestinationDirectory.Text.ToString() + Path.DirectorySeparatorChar + @"MBOXtoOutlookConverted";
+                                string deleteFolder = txtDestinationDirectory.Text + Path.DirectorySeparatorChar + @"MBOXtoOutlookConverted";
                                 genTimes(-2);
                                 Directory.Delete(deleteFolder, true);
                             }
