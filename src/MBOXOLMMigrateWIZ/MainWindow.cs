@@ -99,19 +99,17 @@ namespace MBOXConverterWizard
                         #endregion
                         #region Adding fullpath folder
                         string folderPath = "";
-                        string destFolderName = "";
                         //Get the parent folder
                         lastIndex = strSourceDirectory.LastIndexOf(Path.DirectorySeparatorChar);
                         if(lastIndex != -1)
                         {
-                            destFolderName = strSourceDirectory.Substring(lastIndex + 1);
-                            folderPath = destFolderName; //MBOX File Folder path_                                                        
+                            folderPath = strSourceDirectory.Substring(lastIndex + 1); //MBOX File Folder path_                                                        
                             try
                             {
                                 folderPath = txtDestinationDirectory.Text + Path.DirectorySeparatorChar + "MBOXtoOutlookConverted" + Path.DirectorySeparatorChar + folderPath;
                                 if (!Directory.Exists(folderPath))
                                 {
-                                    DirectoryInfo newPath = Directory.CreateDirectory(folderPath);
+                                    Directory.CreateDirectory(folderPath);
                                 }
                             }
                             catch
@@ -137,7 +135,7 @@ namespace MBOXConverterWizard
                                     if (!Directory.Exists(folderPath + Path.DirectorySeparatorChar+ subFolder))
                                     {
                                         folderPath = folderPath +Path.DirectorySeparatorChar+ subFolder;
-                                        DirectoryInfo newPath = Directory.CreateDirectory(folderPath);
+                                        Directory.CreateDirectory(folderPath);
                                     }
                                     else
                                         folderPath = folderPath + Path.DirectorySeparatorChar + subFolder;
@@ -149,7 +147,7 @@ namespace MBOXConverterWizard
                                     if (!Directory.Exists(folderPath + Path.DirectorySeparatorChar + subFolder))
                                     {
                                         folderPath = folderPath + Path.DirectorySeparatorChar + subFolder;
-                                        DirectoryInfo newPath = Directory.CreateDirectory(folderPath);
+                                        Directory.CreateDirectory(folderPath);
                                     }
                                     else
                                         folderPath = folderPath + Path.DirectorySeparatorChar + subFolder;
@@ -254,15 +252,15 @@ namespace MBOXConverterWizard
 
                 EnableControls();
 
-                DialogResult result = MainWindow.TopMostMessageBox.Show(strMessageHead, strCaption);
+                MainWindow.TopMostMessageBox.Show(strMessageHead, strCaption);
                 if (c6fba28d9ec85dd6ddb45fceceaeb37a1)
                 {
                     strMessageHead = "  INFO :: Converted data contains only first 25 messages of each folder, due to evaluation limits";
-                    DialogResult result1 = MainWindow.TopMostMessageBox.Show(strMessageHead, strCaption);
+                    MainWindow.TopMostMessageBox.Show(strMessageHead, strCaption);
                 }
                 if (Directory.Exists(strDestinationPath))
                 {
-                    Process myProcess = Process.Start("explorer.exe", strDestinationPath);
+                    Process.Start("explorer.exe", strDestinationPath);
                 }
             }
             catch(Exception err)
@@ -303,13 +301,12 @@ namespace MBOXConverterWizard
                         msgCount++;
                         genProgress(msgCount);
                         MapiMessage mMapiMsg = MapiMessage.FromMailMessage(msg);
-                        MailMessage mailMessage = msg;
 
                         if (iSavingType == 1)
                         {
                             #region Write data to folder
                             string strMailFileName = folderPath + Path.DirectorySeparatorChar + msgCount + @".eml";
-                            SaveMessageToFile(mailMessage, mMapiMsg, strMailFileName, folderPath);
+                            SaveMessageToFile(msg, mMapiMsg, strMailFileName, folderPath);
                             #endregion
                         }                                
                     }
